@@ -10,12 +10,18 @@ namespace AppServer
     {
         public static void Main(string[] args)
         {
-            ServiceHost host = new ServiceHost(typeof(AppServerService));
-            host.AddServiceEndpoint(typeof(IAppServerService), new NetTcpBinding(SecurityMode.None), "net.tcp://" + args[0] + "/" + args[1]);
-            host.Open();
+            ServiceHost host = Open(args[0], args[1]);
             Console.WriteLine("Listening on net.tcp://" + args[0] + "/" + args[1]);
             Console.In.ReadToEnd();
             host.Close();
+        }
+
+        public static ServiceHost Open(string hostPort, string path)
+        {
+            ServiceHost host = new ServiceHost(typeof(AppServerService));
+            host.AddServiceEndpoint(typeof(IAppServerService), new NetTcpBinding(SecurityMode.None), "net.tcp://" + hostPort + "/" + path);
+            host.Open();
+            return host;
         }
     }
 }

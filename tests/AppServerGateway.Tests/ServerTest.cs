@@ -4,7 +4,6 @@ namespace AppServerGateway.Tests
     using System.ServiceModel;
     using System.Threading;
     using AppServer;
-    using AppServerGateway.ServiceReference;
 
     /// <summary>
     /// Hosts the stand-in's service on its own loopback port and points a proxy at it through
@@ -31,9 +30,7 @@ namespace AppServerGateway.Tests
 
         protected void StartServer()
         {
-            this.host = new ServiceHost(typeof(AppServerService));
-            this.host.AddServiceEndpoint(typeof(IAppServerService), new NetTcpBinding(SecurityMode.None), "net.tcp://" + this.address + "/AppServer");
-            this.host.Open();
+            this.host = Program.Open(this.address, "AppServer");
         }
 
         protected void Login()
