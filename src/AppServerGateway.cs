@@ -280,14 +280,19 @@ namespace AppServerGateway
         }
 
         /// <summary>
-        /// Replaces the channel without closing the previous one; InicializaServer also calls this
-        /// to rebuild a faulted channel.
+        /// Replaces the channel and aborts the previous one, which may be faulted; InicializaServer
+        /// also calls this to rebuild a faulted channel.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             this.g_valueA = valueA;
             this.g_valueB = valueB;
+            ServiceReference.IAppServerService previous = this.com;
             this.com = new KactusDiscovery.ServiceWrapper<ServiceReference.IAppServerService>(valueA, valueB).Channel;
+            if (previous != null)
+            {
+                ((IClientChannel) previous).Abort();
+            }
         }
 
         public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
