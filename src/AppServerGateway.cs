@@ -41,17 +41,16 @@ namespace AppServerGateway
         /// </summary>
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
-            object obj4;
             try
             {
-                object obj2 = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                object result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 // A null result is returned as DBNull so the COM caller gets an empty variant
                 // instead of a null reference.
-                if (obj2 == null)
+                if (result == null)
                 {
                     return DBNull.Value;
                 }
-                return obj2;
+                return result;
             }
             catch (FaultException exception)
             {
@@ -62,22 +61,22 @@ namespace AppServerGateway
             catch (CommunicationException)
             {
                 this.InicializaServer();
-                obj4 = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (obj4 == null)
+                object result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                if (result == null)
                 {
                     return DBNull.Value;
                 }
-                return obj4;
+                return result;
             }
             catch (TimeoutException)
             {
                 this.InicializaServer();
-                object obj3 = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (obj3 == null)
+                object result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                if (result == null)
                 {
                     return DBNull.Value;
                 }
-                return obj3;
+                return result;
             }
             catch (Exception exception)
             {
@@ -93,21 +92,21 @@ namespace AppServerGateway
         /// </summary>
         public object AS_DataRequest(string ProviderName, object Data)
         {
-            object[] objArray;
+            object[] dataArray;
             // A COM caller passes DBNull for no data; the service expects an array, so it is
             // replaced by a one-element array holding an empty string. Any other non-array value
             // fails the cast and is not caught by the handlers below.
             if (!(Data is DBNull))
             {
-                objArray = (object[]) Data;
+                dataArray = (object[]) Data;
             }
             else
             {
-                objArray = new object[] { "" };
+                dataArray = new object[] { "" };
             }
             try
             {
-                return this.com.AS_DataRequest(ProviderName, objArray);
+                return this.com.AS_DataRequest(ProviderName, dataArray);
             }
             catch (FaultException exception)
             {
@@ -116,7 +115,7 @@ namespace AppServerGateway
             catch (CommunicationException)
             {
                 this.InicializaServer();
-                return this.com.AS_DataRequest(ProviderName, objArray);
+                return this.com.AS_DataRequest(ProviderName, dataArray);
             }
             catch (TimeoutException exception)
             {
@@ -246,14 +245,14 @@ namespace AppServerGateway
             }
             // A single non-array value is wrapped, e.g. 5 becomes { 5 }; an existing object[] is
             // passed as is.
-            object[] objArray = ((Params is object[]) && !(Params is DBNull)) ? ((object[]) Params) : new object[] { Params };
+            object[] paramsArray = (Params is object[]) ? (object[]) Params : new object[] { Params };
             try
             {
-                object obj2 = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref objArray, ref OwnerData);
+                object result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref paramsArray, ref OwnerData);
                 // Params is reset to an empty string after the call; the array the service returns
-                // through ref objArray is not copied back to the caller.
+                // through ref paramsArray is not copied back to the caller.
                 Params = "";
-                return obj2;
+                return result;
             }
             catch (FaultException exception)
             {
@@ -262,16 +261,16 @@ namespace AppServerGateway
             catch (CommunicationException)
             {
                 this.InicializaServer();
-                object obj3 = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref objArray, ref OwnerData);
+                object result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref paramsArray, ref OwnerData);
                 Params = "";
-                return obj3;
+                return result;
             }
             catch (TimeoutException)
             {
                 this.InicializaServer();
-                object obj4 = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref objArray, ref OwnerData);
+                object result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref paramsArray, ref OwnerData);
                 Params = "";
-                return obj4;
+                return result;
             }
             catch (Exception exception)
             {
@@ -305,10 +304,10 @@ namespace AppServerGateway
                 // Throws InvalidCastException if p_data_in is not an object[], and that reaches
                 // the general handler below.
                 object[] callerData = (object[]) p_data_in;
-                object[] rsHeader = null;
-                int num = this.com.ProgramLogin(callerData, out rsHeader, out p_txtError);
+                object[] rsHeader;
+                int result = this.com.ProgramLogin(callerData, out rsHeader, out p_txtError);
                 p_data_out = rsHeader;
-                return num;
+                return result;
             }
             catch (FaultException exception)
             {
@@ -340,23 +339,23 @@ namespace AppServerGateway
         /// </summary>
         public int Generic(object pDataIN, out object pDataOUT)
         {
-            object[] objArray;
+            object[] dataArray;
             if (pDataIN is DBNull)
             {
                 // DBNull input is sent as a one-element array holding an empty string, as in
                 // AS_DataRequest.
-                objArray = new object[] { "" };
+                dataArray = new object[] { "" };
             }
             else
             {
-                objArray = (object[]) pDataIN;
+                dataArray = (object[]) pDataIN;
             }
             try
             {
-                object[] rsHeader = null;
-                int num = this.com.Generic(objArray, out rsHeader);
+                object[] rsHeader;
+                int result = this.com.Generic(dataArray, out rsHeader);
                 pDataOUT = rsHeader;
-                return num;
+                return result;
             }
             catch (FaultException exception)
             {
@@ -432,7 +431,7 @@ namespace AppServerGateway
         {
             try
             {
-                object[] rsHeader = null;
+                object[] rsHeader;
                 this.com.BuscarPathProgramaArreglo((object[]) pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out rsHeader);
                 pDataOUT = rsHeader;
             }
@@ -508,20 +507,12 @@ namespace AppServerGateway
         /// </summary>
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
-            object[] callerData;
-            object[] rsHeader;
-            object[] objArray3;
-            object[] objArray4;
-            object[] objArray5;
-            object[] objArray6;
-            int num;
             try
             {
-                callerData = (object[]) pDataIN;
-                rsHeader = null;
-                int num2 = this.com.EjecutarSQL(callerData, out rsHeader, out pStError);
+                object[] rsHeader;
+                int result = this.com.EjecutarSQL((object[]) pDataIN, out rsHeader, out pStError);
                 pDataOUT = rsHeader;
-                return num2;
+                return result;
             }
             catch (FaultException exception)
             {
@@ -530,20 +521,18 @@ namespace AppServerGateway
             catch (CommunicationException)
             {
                 this.InicializaServer();
-                objArray3 = (object[]) pDataIN;
-                objArray4 = null;
-                num = this.com.EjecutarSQL(objArray3, out objArray4, out pStError);
-                pDataOUT = objArray4;
-                return num;
+                object[] rsHeader;
+                int result = this.com.EjecutarSQL((object[]) pDataIN, out rsHeader, out pStError);
+                pDataOUT = rsHeader;
+                return result;
             }
             catch (TimeoutException)
             {
                 this.InicializaServer();
-                objArray5 = (object[]) pDataIN;
-                objArray6 = null;
-                int num4 = this.com.EjecutarSQL(objArray5, out objArray6, out pStError);
-                pDataOUT = objArray6;
-                return num4;
+                object[] rsHeader;
+                int result = this.com.EjecutarSQL((object[]) pDataIN, out rsHeader, out pStError);
+                pDataOUT = rsHeader;
+                return result;
             }
             catch (Exception exception)
             {
