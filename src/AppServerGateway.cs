@@ -16,12 +16,12 @@ namespace AppServerGateway
         /// Null until Set_Appserver runs; every forwarding method dereferences it, so Set_Appserver
         /// must be called before any other call.
         /// </summary>
-        private ServiceReference.IAppServerService com;
+        private ServiceReference.IAppServerService channel;
         /// <summary>
         /// Appended to the exception type name when a dropped session or timeout is reported to the
         /// client instead of being retried.
         /// </summary>
-        private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        private string sessionExpiredMessage = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
         /// <summary>
         /// Kept from the last ProgramLogin so InicializaServer can log in again with the same
         /// caller data after the channel is rebuilt.
@@ -43,7 +43,7 @@ namespace AppServerGateway
         {
             try
             {
-                object result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                object result = this.channel.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 // A null result is returned as DBNull so the COM caller gets an empty variant
                 // instead of a null reference.
                 if (result == null)
@@ -61,7 +61,7 @@ namespace AppServerGateway
             catch (CommunicationException)
             {
                 this.InicializaServer();
-                object result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                object result = this.channel.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 if (result == null)
                 {
                     return DBNull.Value;
@@ -71,7 +71,7 @@ namespace AppServerGateway
             catch (TimeoutException)
             {
                 this.InicializaServer();
-                object result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                object result = this.channel.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 if (result == null)
                 {
                     return DBNull.Value;
@@ -106,7 +106,7 @@ namespace AppServerGateway
             }
             try
             {
-                return this.com.AS_DataRequest(ProviderName, dataArray);
+                return this.channel.AS_DataRequest(ProviderName, dataArray);
             }
             catch (FaultException exception)
             {
@@ -115,11 +115,11 @@ namespace AppServerGateway
             catch (CommunicationException)
             {
                 this.InicializaServer();
-                return this.com.AS_DataRequest(ProviderName, dataArray);
+                return this.channel.AS_DataRequest(ProviderName, dataArray);
             }
             catch (TimeoutException exception)
             {
-                throw new COMException(exception.GetType().FullName + this.Message);
+                throw new COMException(exception.GetType().FullName + this.sessionExpiredMessage);
             }
             catch (Exception exception)
             {
@@ -135,7 +135,7 @@ namespace AppServerGateway
         {
             try
             {
-                this.com.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData);
+                this.channel.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData);
             }
             catch (FaultException exception)
             {
@@ -147,7 +147,7 @@ namespace AppServerGateway
             }
             catch (TimeoutException exception)
             {
-                throw new COMException(exception.GetType().FullName + this.Message);
+                throw new COMException(exception.GetType().FullName + this.sessionExpiredMessage);
             }
             catch (Exception exception)
             {
@@ -159,7 +159,7 @@ namespace AppServerGateway
         {
             try
             {
-                return this.com.AS_GetParams(ProviderName, ref OwnerData);
+                return this.channel.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (FaultException exception)
             {
@@ -168,11 +168,11 @@ namespace AppServerGateway
             catch (CommunicationException)
             {
                 this.InicializaServer();
-                return this.com.AS_GetParams(ProviderName, ref OwnerData);
+                return this.channel.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (TimeoutException exception)
             {
-                throw new COMException(exception.GetType().FullName + this.Message);
+                throw new COMException(exception.GetType().FullName + this.sessionExpiredMessage);
             }
             catch (Exception exception)
             {
@@ -184,7 +184,7 @@ namespace AppServerGateway
         {
             try
             {
-                return this.com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+                return this.channel.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (FaultException exception)
             {
@@ -193,11 +193,11 @@ namespace AppServerGateway
             catch (CommunicationException)
             {
                 this.InicializaServer();
-                return this.com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+                return this.channel.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (TimeoutException exception)
             {
-                throw new COMException(exception.GetType().FullName + this.Message);
+                throw new COMException(exception.GetType().FullName + this.sessionExpiredMessage);
             }
             catch (Exception exception)
             {
@@ -209,7 +209,7 @@ namespace AppServerGateway
         {
             try
             {
-                return this.com.AS_GetProviderNames();
+                return this.channel.AS_GetProviderNames();
             }
             catch (FaultException exception)
             {
@@ -218,11 +218,11 @@ namespace AppServerGateway
             catch (CommunicationException)
             {
                 this.InicializaServer();
-                return this.com.AS_GetProviderNames();
+                return this.channel.AS_GetProviderNames();
             }
             catch (TimeoutException exception)
             {
-                throw new COMException(exception.GetType().FullName + this.Message);
+                throw new COMException(exception.GetType().FullName + this.sessionExpiredMessage);
             }
             catch (Exception exception)
             {
@@ -248,7 +248,7 @@ namespace AppServerGateway
             object[] paramsArray = (Params is object[]) ? (object[]) Params : new object[] { Params };
             try
             {
-                object result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref paramsArray, ref OwnerData);
+                object result = this.channel.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref paramsArray, ref OwnerData);
                 // Params is reset to an empty string after the call; the array the service returns
                 // through ref paramsArray is not copied back to the caller.
                 Params = "";
@@ -261,14 +261,14 @@ namespace AppServerGateway
             catch (CommunicationException)
             {
                 this.InicializaServer();
-                object result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref paramsArray, ref OwnerData);
+                object result = this.channel.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref paramsArray, ref OwnerData);
                 Params = "";
                 return result;
             }
             catch (TimeoutException)
             {
                 this.InicializaServer();
-                object result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref paramsArray, ref OwnerData);
+                object result = this.channel.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref paramsArray, ref OwnerData);
                 Params = "";
                 return result;
             }
@@ -286,8 +286,8 @@ namespace AppServerGateway
         {
             this.g_valueA = valueA;
             this.g_valueB = valueB;
-            ServiceReference.IAppServerService previous = this.com;
-            this.com = new KactusDiscovery.ServiceWrapper<ServiceReference.IAppServerService>(valueA, valueB).Channel;
+            ServiceReference.IAppServerService previous = this.channel;
+            this.channel = new KactusDiscovery.ServiceWrapper<ServiceReference.IAppServerService>(valueA, valueB).Channel;
             if (previous != null)
             {
                 ((IClientChannel) previous).Abort();
@@ -305,7 +305,7 @@ namespace AppServerGateway
                 // the general handler below.
                 object[] callerData = (object[]) p_data_in;
                 object[] rsHeader;
-                int result = this.com.ProgramLogin(callerData, out rsHeader, out p_txtError);
+                int result = this.channel.ProgramLogin(callerData, out rsHeader, out p_txtError);
                 p_data_out = rsHeader;
                 return result;
             }
@@ -353,7 +353,7 @@ namespace AppServerGateway
             try
             {
                 object[] rsHeader;
-                int result = this.com.Generic(dataArray, out rsHeader);
+                int result = this.channel.Generic(dataArray, out rsHeader);
                 pDataOUT = rsHeader;
                 return result;
             }
@@ -363,11 +363,11 @@ namespace AppServerGateway
             }
             catch (CommunicationException exception)
             {
-                throw new COMException(exception.GetType().FullName + this.Message);
+                throw new COMException(exception.GetType().FullName + this.sessionExpiredMessage);
             }
             catch (TimeoutException exception)
             {
-                throw new COMException(exception.GetType().FullName + this.Message);
+                throw new COMException(exception.GetType().FullName + this.sessionExpiredMessage);
             }
             catch (Exception exception)
             {
@@ -383,7 +383,7 @@ namespace AppServerGateway
         {
             try
             {
-                return this.com.BuscarFechaServidor();
+                return this.channel.BuscarFechaServidor();
             }
             catch (FaultException exception)
             {
@@ -391,11 +391,11 @@ namespace AppServerGateway
             }
             catch (CommunicationException exception)
             {
-                throw new COMException(exception.GetType().FullName + "  " + this.Message);
+                throw new COMException(exception.GetType().FullName + "  " + this.sessionExpiredMessage);
             }
             catch (TimeoutException exception)
             {
-                throw new COMException(exception.GetType().FullName + "  " + this.Message);
+                throw new COMException(exception.GetType().FullName + "  " + this.sessionExpiredMessage);
             }
             catch (Exception exception)
             {
@@ -407,7 +407,7 @@ namespace AppServerGateway
         {
             try
             {
-                this.com.ActualizarSalidas(pStCodProg);
+                this.channel.ActualizarSalidas(pStCodProg);
             }
             catch (FaultException exception)
             {
@@ -415,11 +415,11 @@ namespace AppServerGateway
             }
             catch (CommunicationException exception)
             {
-                throw new COMException(exception.GetType().FullName + "  " + this.Message);
+                throw new COMException(exception.GetType().FullName + "  " + this.sessionExpiredMessage);
             }
             catch (TimeoutException exception)
             {
-                throw new COMException(exception.GetType().FullName + "  " + this.Message);
+                throw new COMException(exception.GetType().FullName + "  " + this.sessionExpiredMessage);
             }
             catch (Exception exception)
             {
@@ -432,7 +432,7 @@ namespace AppServerGateway
             try
             {
                 object[] rsHeader;
-                this.com.BuscarPathProgramaArreglo((object[]) pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out rsHeader);
+                this.channel.BuscarPathProgramaArreglo((object[]) pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out rsHeader);
                 pDataOUT = rsHeader;
             }
             catch (FaultException exception)
@@ -441,11 +441,11 @@ namespace AppServerGateway
             }
             catch (CommunicationException exception)
             {
-                throw new COMException(exception.GetType().FullName + "  " + this.Message);
+                throw new COMException(exception.GetType().FullName + "  " + this.sessionExpiredMessage);
             }
             catch (TimeoutException exception)
             {
-                throw new COMException(exception.GetType().FullName + "  " + this.Message);
+                throw new COMException(exception.GetType().FullName + "  " + this.sessionExpiredMessage);
             }
             catch (Exception exception)
             {
@@ -457,7 +457,7 @@ namespace AppServerGateway
         {
             try
             {
-                return this.com.GenerarRMT((object[]) pDataIN);
+                return this.channel.GenerarRMT((object[]) pDataIN);
             }
             catch (FaultException exception)
             {
@@ -465,11 +465,11 @@ namespace AppServerGateway
             }
             catch (CommunicationException exception)
             {
-                throw new COMException(exception.GetType().FullName + "  " + this.Message);
+                throw new COMException(exception.GetType().FullName + "  " + this.sessionExpiredMessage);
             }
             catch (TimeoutException exception)
             {
-                throw new COMException(exception.GetType().FullName + "  " + this.Message);
+                throw new COMException(exception.GetType().FullName + "  " + this.sessionExpiredMessage);
             }
             catch (Exception exception)
             {
@@ -481,7 +481,7 @@ namespace AppServerGateway
         {
             try
             {
-                this.com.AsignaEmpresa((object[]) pDataIN);
+                this.channel.AsignaEmpresa((object[]) pDataIN);
             }
             catch (FaultException exception)
             {
@@ -489,11 +489,11 @@ namespace AppServerGateway
             }
             catch (CommunicationException exception)
             {
-                throw new COMException(exception.GetType().FullName + "  " + this.Message);
+                throw new COMException(exception.GetType().FullName + "  " + this.sessionExpiredMessage);
             }
             catch (TimeoutException exception)
             {
-                throw new COMException(exception.GetType().FullName + "  " + this.Message);
+                throw new COMException(exception.GetType().FullName + "  " + this.sessionExpiredMessage);
             }
             catch (Exception exception)
             {
@@ -510,7 +510,7 @@ namespace AppServerGateway
             try
             {
                 object[] rsHeader;
-                int result = this.com.EjecutarSQL((object[]) pDataIN, out rsHeader, out pStError);
+                int result = this.channel.EjecutarSQL((object[]) pDataIN, out rsHeader, out pStError);
                 pDataOUT = rsHeader;
                 return result;
             }
@@ -522,7 +522,7 @@ namespace AppServerGateway
             {
                 this.InicializaServer();
                 object[] rsHeader;
-                int result = this.com.EjecutarSQL((object[]) pDataIN, out rsHeader, out pStError);
+                int result = this.channel.EjecutarSQL((object[]) pDataIN, out rsHeader, out pStError);
                 pDataOUT = rsHeader;
                 return result;
             }
@@ -530,7 +530,7 @@ namespace AppServerGateway
             {
                 this.InicializaServer();
                 object[] rsHeader;
-                int result = this.com.EjecutarSQL((object[]) pDataIN, out rsHeader, out pStError);
+                int result = this.channel.EjecutarSQL((object[]) pDataIN, out rsHeader, out pStError);
                 pDataOUT = rsHeader;
                 return result;
             }
@@ -563,15 +563,15 @@ namespace AppServerGateway
         /// </summary>
         public void Dispose()
         {
-            if (this.com != null)
+            if (this.channel != null)
             {
-                if (((IClientChannel) this.com).State == CommunicationState.Faulted)
+                if (((IClientChannel) this.channel).State == CommunicationState.Faulted)
                 {
-                    ((IClientChannel) this.com).Abort();
+                    ((IClientChannel) this.channel).Abort();
                 }
                 else
                 {
-                    ((IClientChannel) this.com).Close();
+                    ((IClientChannel) this.channel).Close();
                 }
             }
         }
